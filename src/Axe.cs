@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no use behaviour beyond InventoryItemBase.OnUse.
+/// </summary>
+public class Axe : InventoryItemBase
+{
+    public override void OnUse()
+    {
+        base.OnUse();
+    }
+}

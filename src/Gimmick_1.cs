@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Rushes the orbiting object straight at _target until within _compareDistance, with orbit
+/// movement frozen.
+/// </summary>
+public class Gimmick_1 : GimmicEventBase
+{
+    [SerializeField] private Transform _target;
+    [SerializeField] private float _moveSpeed = 20f;
+    [SerializeField] private float _compareDistance = 0.1f;
+
+    [Header("SFX 관련")]
+    [SerializeField] private AudioClip SFX;
+    [Range(0.1f, 2.0f)]
+    [SerializeField] float SFXVolume = 1f;
+    private AudioSource SFXPlayer;
+
+    void Awake()
+    {
+        SFXPlayer = GetComponent<AudioSource>();
+
+        if (SFXPlayer == null)
+        {
+            SFXPlayer = gameObject.AddComponent<AudioSource>();
+        }
+    }
+
+    public override void EventPlay()
+    {
+        Debug.Log("Gimmick_1 Active");
+        EventManager.Instance.IsGimmicking = true;
+        
+        // Without a target nothing moves, yet IsGimmicking is already set.
+        if (_target != null)
+        {
+            gameObject.GetComponent<AroundShaman>().IsGimmick_PositionPass = true;
+
+            if (SFX != null && SFXPlayer != null)
+            {
+                SFXPlayer.PlayOneShot(SFX, SFXVolume);
+            }
+
+            StartCoroutine(RushRoutine());
+        }
+    }
+
+    IEnumerator RushRoutine()
+    {
+        // The loop ends only on arrival; if _compareDistance is smaller than one frame's step it
+        // can overshoot and keep turning back.
+        while (_target != null && Vector3.Distance(_target.position, transform.position) > _compareDistance)
+        {
+            Vector3 direction = (_target.position - transform.position).normalized;
+            transform.position += direction * _moveSpeed * Time.deltaTime;
+            transform.LookAt(_target);
+            yield return null;
+        }
+        // Once released, the orbit snaps the object back to its ring position on the next update.
+        gameObject.GetComponent<AroundShaman>().IsGimmick_PositionPass = false;
+        EventManager.Instance.IsGimmicking = false;
+    }
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SceneTransitionTest : MonoBehaviour
+{
+    /// <summary>
+    /// Restarts the current scene through the shared SceneLoader.
+    /// </summary>
+    public void OnClick()
+    {
+        SceneLoader.Instance.RestartScene();
+    }
+
+
+}
