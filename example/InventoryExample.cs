@@ -24,87 +24,96 @@ public static class InventoryExample
         return walker.AddComponent<PlayerController>();
     }
 
-    public static void Run()
+    public static Inventory Inventory;
+    public static Gem Gem, OtherGem;
+    public static Axe Axe;
+    public static FirstAid FirstAid;
+    public static Crate Crate;
+    public static ItemDragHandler Icon;
+    public static ItemDropHandler Panel;
+    public static MovingPlatform Platform;
+    public static PlayerController Rider, SideWalker;
+    public static Transform PointB;
+
+    /// <summary>
+    /// Builds the example's scene and loads it.
+    /// </summary>
+    public static void Load()
     {
-        Inventory inventory = null;
-        Gem gem = null, otherGem = null;
-        Axe axe = null;
-        FirstAid firstAid = null;
-        Crate crate = null;
-        ItemDragHandler icon = null;
-        ItemDropHandler panel = null;
-        MovingPlatform platform = null;
-        PlayerController rider = null, sideWalker = null;
-        Transform pointB = null;
         Engine.RegisterScene("InventoryScene", () =>
         {
-            inventory = new GameObject("Inventory").AddComponent<Inventory>().Set("_slotCount", 4);
-            (gem, otherGem, axe, firstAid) = (Item<Gem>("Gem"), Item<Gem>("Gem"), Item<Axe>("Axe"), Item<FirstAid>("FirstAid"));
+            Inventory = new GameObject("Inventory").AddComponent<Inventory>().Set("_slotCount", 4);
+            (Gem, OtherGem, Axe, FirstAid) = (Item<Gem>("Gem"), Item<Gem>("Gem"), Item<Axe>("Axe"), Item<FirstAid>("FirstAid"));
 
             var panelObject = new GameObject("InventoryPanel", typeof(RectTransform));
             panelObject.transform.position = new Vector3(200, 50, 0);
             ((RectTransform)panelObject.transform).sizeDelta = new Vector2(400, 100);
-            panel = panelObject.AddComponent<ItemDropHandler>();
-            panel._Inventory = inventory;
+            Panel = panelObject.AddComponent<ItemDropHandler>();
+            Panel._Inventory = Inventory;
             var iconObject = new GameObject("GemIcon", typeof(RectTransform));
             iconObject.transform.parent = panelObject.transform;
-            icon = iconObject.AddComponent<ItemDragHandler>();
+            Icon = iconObject.AddComponent<ItemDragHandler>();
 
             var crateObject = new GameObject("Crate");
             crateObject.AddComponent<Animator>();
-            crate = crateObject.AddComponent<Crate>();
+            Crate = crateObject.AddComponent<Crate>();
 
             var pointA = new GameObject("PointA");
-            pointB = new GameObject("PointB").transform;
-            pointB.position = new Vector3(3, 0, 0);
+            PointB = new GameObject("PointB").transform;
+            PointB.position = new Vector3(3, 0, 0);
             var platformObject = new GameObject("Platform");
             platformObject.transform.localScale = new Vector3(2, 0.5f, 2);
             platformObject.AddComponent<MeshRenderer>();
-            platform = platformObject.AddComponent<MovingPlatform>();
-            platform.Positions = new[] { pointA.transform, pointB };
-            rider = Walker("PlayerOnTop", 0, 0.75f);
-            sideWalker = Walker("PlayerAtSide", 1.2f, 0);
+            Platform = platformObject.AddComponent<MovingPlatform>();
+            Platform.Positions = new[] { pointA.transform, PointB };
+            Rider = Walker("PlayerOnTop", 0, 0.75f);
+            SideWalker = Walker("PlayerAtSide", 1.2f, 0);
         });
         SceneManager.LoadScene("InventoryScene");
+    }
 
-        inventory.ItemAdded += (sender, e) => Debug.Log($"added {e.Item.Name} to slot {e.Item.Slot.Id}, which holds {e.Item.Slot.Count}");
-        inventory.ItemRemoved += (sender, e) => Debug.Log($"removed {e.Item.Name} from slot {e.Item.Slot.Id}, which holds {e.Item.Slot.Count}");
-        inventory.AddItem(gem);
-        inventory.AddItem(otherGem);
-        inventory.AddItem(axe);
-        Debug.Log($"in the world: gems {gem.gameObject.activeSelf} {otherGem.gameObject.activeSelf}, axe {axe.gameObject.activeSelf}");
+    public static void Run()
+    {
+        Load();
 
-        icon.Item = otherGem;
-        var drag = new PointerEventData { pointerDrag = icon.gameObject };
+        Inventory.ItemAdded += (sender, e) => Debug.Log($"added {e.Item.Name} to slot {e.Item.Slot.Id}, which holds {e.Item.Slot.Count}");
+        Inventory.ItemRemoved += (sender, e) => Debug.Log($"removed {e.Item.Name} from slot {e.Item.Slot.Id}, which holds {e.Item.Slot.Count}");
+        Inventory.AddItem(Gem);
+        Inventory.AddItem(OtherGem);
+        Inventory.AddItem(Axe);
+        Debug.Log($"in the world: gems {Gem.gameObject.activeSelf} {OtherGem.gameObject.activeSelf}, axe {Axe.gameObject.activeSelf}");
+
+        Icon.Item = OtherGem;
+        var drag = new PointerEventData { pointerDrag = Icon.gameObject };
         foreach (var (x, y) in new[] { (700f, 300f), (150f, 40f) })
         {
             Engine.MovePointer(new Vector3(x, y));
-            icon.OnDrag(drag);
-            Debug.Log($"dragging the gem's icon at {icon.transform.position}");
-            panel.OnDrop(drag);
-            icon.OnEndDrag(drag);
-            Debug.Log($"dropped at ({x}, {y}): slot {gem.Slot.Id} holds {gem.Slot.Count}, dragged gem in the world: {otherGem.gameObject.activeSelf}");
+            Icon.OnDrag(drag);
+            Debug.Log($"dragging the gem's icon at {Icon.transform.position}");
+            Panel.OnDrop(drag);
+            Icon.OnEndDrag(drag);
+            Debug.Log($"dropped at ({x}, {y}): slot {Gem.Slot.Id} holds {Gem.Slot.Count}, dragged gem in the world: {OtherGem.gameObject.activeSelf}");
         }
 
-        firstAid.OnUse();
-        Debug.Log("first aid used: " + (firstAid == null ? "destroyed" : "still there"));
-        axe.OnUse();
-        Debug.Log("axe used: in the world " + axe.gameObject.activeSelf);
+        FirstAid.OnUse();
+        Debug.Log("first aid used: " + (FirstAid == null ? "destroyed" : "still there"));
+        Axe.OnUse();
+        Debug.Log("axe used: in the world " + Axe.gameObject.activeSelf);
 
         for (int i = 0; i < 2; i++)
         {
-            crate.OnInteract();
-            Debug.Log($"crate: \"{crate.InteractText}\", animator open {crate.GetComponent<Animator>().GetBool("open")}");
+            Crate.OnInteract();
+            Debug.Log($"crate: \"{Crate.InteractText}\", animator open {Crate.GetComponent<Animator>().GetBool("open")}");
         }
 
-        platform.gameObject.SendMessage("OnTriggerEnter", rider.GetComponent<Collider>());
-        platform.gameObject.SendMessage("OnTriggerEnter", sideWalker.GetComponent<Collider>());
-        for (int frame = 1; platform.transform.position != pointB.position; frame++)
+        Platform.gameObject.SendMessage("OnTriggerEnter", Rider.GetComponent<Collider>());
+        Platform.gameObject.SendMessage("OnTriggerEnter", SideWalker.GetComponent<Collider>());
+        for (int frame = 1; Platform.transform.position != PointB.position; frame++)
         {
             Engine.Frame(Program.FrameTime);
-            if (frame % 30 == 0 || platform.transform.position == pointB.position)
+            if (frame % 30 == 0 || Platform.transform.position == PointB.position)
             {
-                Debug.Log($"platform at {platform.transform.position}, player on top at {rider.transform.position}, player at its side at {sideWalker.transform.position}");
+                Debug.Log($"platform at {Platform.transform.position}, player on top at {Rider.transform.position}, player at its side at {SideWalker.transform.position}");
             }
         }
     }
