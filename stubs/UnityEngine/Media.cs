@@ -63,7 +63,6 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) => _floats[nameID] = value;
         public float GetFloat(int nameID) => _floats.GetValueOrDefault(nameID);
         public void SetColor(int nameID, Color value) => _colors[nameID] = value;
-        public Color GetColor(int nameID) => _colors.GetValueOrDefault(nameID);
     }
 
     public class Shader : Object

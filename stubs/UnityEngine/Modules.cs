@@ -50,7 +50,6 @@ namespace UnityEngine.VFX
         public void SetInt(int nameID, int i) => _ints[nameID] = i;
         public int GetInt(int nameID) => _ints.GetValueOrDefault(nameID);
         public void SetVector2(int nameID, Vector2 v) => _vectors[nameID] = v;
-        public Vector2 GetVector2(int nameID) => _vectors.GetValueOrDefault(nameID);
         public void Play() => Engine.Print("effect played: " + name);
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) =>
             a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object other && this == other;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
