@@ -145,7 +145,7 @@ namespace UnityEngine
 
         internal static void EnableChanged(MonoBehaviour b)
         {
-            bool on = b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
+            bool on = Runs(b);
             if (on == b.enabledSent) return;
             b.enabledSent = on;
             Send(b, on ? "OnEnable" : "OnDisable");

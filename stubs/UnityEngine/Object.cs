@@ -72,7 +72,10 @@ namespace UnityEngine
         {
             var found = GetComponent<T>();
             foreach (var child in transform.children.Where(c => c.gameObject.activeSelf))
-                if (found == null) found = child.gameObject.GetComponentInChildren<T>();
+            {
+                if (found != null) break;
+                found = child.gameObject.GetComponentInChildren<T>();
+            }
             return found;
         }
 
