@@ -138,7 +138,7 @@ public static class Scenes
 
         var shaman = Make("Shaman", null, 3, 0, 0);
         shaman.AddComponent<AroundShaman>().Set("_anchor", bonfire.transform).Set("_moveSpeed", 60f);
-        shaman.AddComponent<Gimmick_1>().Set("_target", camera.transform).Set("_compareDistance", 0.5f).Set("SFX", Clip("RushSFX"));
+        shaman.AddComponent<Gimmick_1>().Set("_target", camera.transform).Set("SFX", Clip("RushSFX"));
         shaman.AddComponent<Gimmick_3>().Set("_target", camera.transform).Set("_gimmickTime", 2f).Set("SFX", Clip("StareSFX"));
         shaman.AddComponent<Gimmick_6>().Set("_target", camera.transform).Set("_gimmickTime", 2f).Set("SFX", Clip("FreezeSFX"));
 

@@ -108,9 +108,10 @@ public class BeatSystem : MonoBehaviour
         }
         else
         {
-            // A hit outside the window uses up the beat and blocks input until its window ends.
+            // A hit outside the window uses up the beat and blocks input until its window ends. The
+            // last beat stays the target, so Update still ends the game when its window passes.
             _checkAfterThis = _beatTiming[_targetBeatIndex].Time + _startTime + _perfectThreshold;
-            _targetBeatIndex++;
+            if (!lastIndex) _targetBeatIndex++;
         }
 
         return false;

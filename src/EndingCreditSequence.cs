@@ -31,11 +31,10 @@ public class EndingCreditSequence : MonoBehaviour
         yield return new WaitForSecondsRealtime(_cutsceneDuration);
 
         _creditObj.SetActive(true);
-        // Not awaited; the fixed 2 second wait below only matches the fade when _fadeInDuration is
-        // 2.
+        // Not awaited; the wait below lasts as long as the fade.
         StartCoroutine(Fade(0f, 1f));
 
-        yield return new WaitForSecondsRealtime(2f);
+        yield return new WaitForSecondsRealtime(_fadeInDuration);
         yield return MoveCreditsRoutine();
     }
 

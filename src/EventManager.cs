@@ -57,9 +57,9 @@ public class EventManager : MonoBehaviour
         {
             if (DebugEventCheck == true)
             {
-                // Debug mode plays gimmicks in list order, one per interval, until the index runs
-                // past the list.
-                _gimmicEventArray[DebugIndex++].EventPlay();
+                // Debug mode plays gimmicks in list order, one per interval, starting over after the
+                // last.
+                _gimmicEventArray[DebugIndex++ % _gimmicEventArray.Count].EventPlay();
                 
                 IntervalTime = UnityEngine.Random.Range(_minInterval, _maxInterval);
                 EventActiveTime = 0f;

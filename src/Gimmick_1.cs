@@ -34,7 +34,7 @@ public class Gimmick_1 : GimmicEventBase
         Debug.Log("Gimmick_1 Active");
         EventManager.Instance.IsGimmicking = true;
         
-        // Without a target nothing moves, yet IsGimmicking is already set.
+        // Without a target nothing moves, and IsGimmicking is cleared again.
         if (_target != null)
         {
             gameObject.GetComponent<AroundShaman>().IsGimmick_PositionPass = true;
@@ -46,16 +46,19 @@ public class Gimmick_1 : GimmicEventBase
 
             StartCoroutine(RushRoutine());
         }
+        else
+        {
+            EventManager.Instance.IsGimmicking = false;
+        }
     }
 
     IEnumerator RushRoutine()
     {
-        // The loop ends only on arrival; if _compareDistance is smaller than one frame's step it
-        // can overshoot and keep turning back.
+        // The loop ends only on arrival; a step never goes past the target, so it cannot overshoot.
         while (_target != null && Vector3.Distance(_target.position, transform.position) > _compareDistance)
         {
             Vector3 direction = (_target.position - transform.position).normalized;
-            transform.position += direction * _moveSpeed * Time.deltaTime;
+            transform.position += direction * Mathf.Min(_moveSpeed * Time.deltaTime, Vector3.Distance(_target.position, transform.position));
             transform.LookAt(_target);
             yield return null;
         }

@@ -41,7 +41,7 @@ public class Gimmick_9 : GimmicEventBase
             _cameraTransform = Camera.main.transform;
         }
 
-        // With no camera the shake never starts, so IsGimmicking stays set from above.
+        // With no camera the shake never starts, so IsGimmicking is cleared again.
         if (_cameraTransform != null)
         {
             if (SFX != null && SFXPlayer != null)
@@ -54,6 +54,7 @@ public class Gimmick_9 : GimmicEventBase
         else
         {
             Debug.LogWarning("Gimmick_9: Camera is not assigned!");
+            EventManager.Instance.IsGimmicking = false;
         }
     }
 

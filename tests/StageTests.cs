@@ -179,6 +179,18 @@ public class StageTests : GameTest
         Assert.Equal(1, GameManager.Instance.Stage);
         Assert.Equal("Stage2", Field<DialogueSO>(Find<DialogueManager>(), "_dialogue").name);
 
+        // Stage 2 fails too when its last beat is pressed early, outside its window.
+        start = StartStage();
+        HitAll(start, 7.5f);
+        Until(start + 7.2f);
+        Do("right");
+        Until(start + 8f);
+        Assert.False(GameManager.Instance._start);
+        Wait(1f);
+        Assert.True(Field<GameObject>(Find<GameEndUI>(), "_gameoverUI").activeSelf);
+        Do("click");
+        Wait(1.2f);
+
         HitAll(StartStage(), 8f);
         Wait(1.1f);
         Assert.Equal("EndingCreditScene", SceneManager.GetActiveScene().name);
