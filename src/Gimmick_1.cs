@@ -57,8 +57,7 @@ public class Gimmick_1 : GimmicEventBase
         // The loop ends only on arrival; a step never goes past the target, so it cannot overshoot.
         while (_target != null && Vector3.Distance(_target.position, transform.position) > _compareDistance)
         {
-            Vector3 direction = (_target.position - transform.position).normalized;
-            transform.position += direction * Mathf.Min(_moveSpeed * Time.deltaTime, Vector3.Distance(_target.position, transform.position));
+            transform.position = Vector3.MoveTowards(transform.position, _target.position, _moveSpeed * Time.deltaTime);
             transform.LookAt(_target);
             yield return null;
         }

@@ -155,7 +155,6 @@ namespace UnityEngine
     {
         public const float Deg2Rad = MathF.PI / 180f;
         public static float Abs(float f) => MathF.Abs(f);
-        public static float Min(float a, float b) => MathF.Min(a, b);
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
