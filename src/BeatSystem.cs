@@ -22,7 +22,7 @@ public class BeatSystem : MonoBehaviour
 
     public float PerfectThreshold => _perfectThreshold;
     float TimeSinceStart => Time.time - _startTime;
-    bool _LastBit;
+    bool _lastBeatDone;
 
     private void Awake()
     {
@@ -43,14 +43,11 @@ public class BeatSystem : MonoBehaviour
 
         while (time < playTime)
         {
-            var t = new BeatInfo { Time = time, Type = intervalInfo.StartInterval.Type };
-
-            _beatTiming.Add(t);
+            _beatTiming.Add(new BeatInfo { Time = time, Type = intervalInfo.StartInterval.Type });
             for (int i = 0; i < intervalInfo.IntervalOffset.Count; i++)
             {
                 var offset = intervalInfo.IntervalOffset[i];
-                var t2 = new BeatInfo { Time = time + offset.Time, Type = offset.Type };
-                _beatTiming.Add(t2);
+                _beatTiming.Add(new BeatInfo { Time = time + offset.Time, Type = offset.Type });
             }
 
             time += intervalInfo.StartInterval.Time;
@@ -69,7 +66,7 @@ public class BeatSystem : MonoBehaviour
     float _checkAfterThis = -999f;
     public bool Hit(BeatType type)
     {
-        if (!_started || _LastBit) return false;
+        if (!_started || _lastBeatDone) return false;
 
         // After a miss, input is ignored until the missed beat's window has closed.
         if (Time.time < _checkAfterThis) return false;
@@ -95,7 +92,7 @@ public class BeatSystem : MonoBehaviour
             CameraShake.Instance.Shake();
             if (lastIndex)
             {
-                _LastBit = true;
+                _lastBeatDone = true;
                 GameManager.Instance.OnGameEnd(true);
             }
 
@@ -123,7 +120,7 @@ public class BeatSystem : MonoBehaviour
     private void Update()
     {
         if (!_started) return;
-        if (_LastBit) return;
+        if (_lastBeatDone) return;
 
         // At most one beat plays per frame, so after a stall it catches up one beat per frame. A
         // non-empty audio list needs at least two sources.
@@ -150,7 +147,7 @@ public class BeatSystem : MonoBehaviour
             {
                 if (lastIndex)
                 {
-                    _LastBit = true;
+                    _lastBeatDone = true;
                     GameManager.Instance.OnGameEnd(false);
                     return;
                 }
