@@ -44,7 +44,7 @@ public class MovingPlatform : MonoBehaviour {
         if (difference.magnitude < 0.05f ||
             (frameMovement.magnitude > difference.magnitude))
         {
-            mCurrentIndex = ++mCurrentIndex;
+            mCurrentIndex++;
 
             // check if last index
             if (mCurrentIndex == Positions.Length)
