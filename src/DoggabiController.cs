@@ -91,7 +91,7 @@ public class DoggabiController : MonoBehaviour
         _material.SetFloat(OpacityMul, 0.0f);
         _material.SetFloat(AlphaClipThreshold, 1f);
 
-        Debug.Log("" + _material.GetFloat(OpacityAddSub).ToString() + " " + _material.GetFloat(OpacityMul).ToString() + " " + _material.GetFloat(AlphaClipThreshold).ToString());
+        Debug.Log(_material.GetFloat(OpacityAddSub) + " " + _material.GetFloat(OpacityMul) + " " + _material.GetFloat(AlphaClipThreshold));
     }
 
     public void Play(bool clear)
